@@ -1,0 +1,5 @@
+// Stand-in for the RVP vehicle package: GameplayScriptHandler imports its namespace and calls
+// nothing in it.
+namespace RVP
+{
+}
