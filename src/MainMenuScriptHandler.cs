@@ -6,7 +6,7 @@ public class MainMenuScriptHandler : MonoBehaviour
     {
         // Restores normal time in case the menu was reached from a paused game.
         Time.timeScale = 1;
-        PlayerPrefs.SetInt("SelectedLevel", num);
+        PlayerPrefs.SetInt("currentLevel", num);
         UnityEngine.SceneManagement.SceneManager.LoadScene(1);
     }
 }

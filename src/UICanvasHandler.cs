@@ -184,9 +184,8 @@ public class UICanvasHandler : MonoBehaviour
     void LevelCheck()
     {
         mUnlockedLevels = PlayerPrefs.GetInt("unlockedLevel", 1);
-        // The loop includes mUnlockedLevels itself, so Levels needs at least unlockedLevel + 1
-        // entries.
-        for (int i = 0; i <= mUnlockedLevels; i++)
+        // Levels[0] is level 1, so the buttons of levels 1 to unlockedLevel are opened.
+        for (int i = 0; i < mUnlockedLevels; i++)
         {
             Levels[i].GetComponent<Button>().interactable = true;
         }
