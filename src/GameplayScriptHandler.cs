@@ -73,10 +73,11 @@ public class GameplayScriptHandler : MonoBehaviour {
         
 		mUnlockedLevels = PlayerPrefs.GetInt ("unlockedLevel", 1);
         // A saved level past the end of eLevels sends the player back to scene 0 instead of
-        // indexing out of range; the calls after this one still run in the same frame.
+        // indexing out of range.
         if (selectedLevelPref >= eLevels.Length)
         {
             SceneManager.LoadScene(0);
+            return;
         }
 	
          
