@@ -39,6 +39,16 @@ public class GameTests
         return output.ToString().Split(Environment.NewLine, StringSplitOptions.RemoveEmptyEntries);
     }
 
+    static string[] PlayLevel(int level, params string[] commands)
+    {
+        return Launch(commands.Prepend("wait 0.1").Prepend("click UICanvasHandler.LoadLevel " + level).ToArray());
+    }
+
+    static GameplayScriptHandler Game
+    {
+        get { return GameplayScriptHandler.gsh; }
+    }
+
     [Fact]
     public void OpeningTheMenuPlaysMusicCreatesKeysRequestsAdsAndAsksToRateAfterHome()
     {
@@ -177,5 +187,166 @@ public class GameTests
         Assert.Equal(kept, new Object[] { SoundManager._instance, ChartBoostHandler.Instance, MyPlayerPrefsHandler.Instance, DEstroyHandler._instance });
         Assert.All(kept, k => Assert.True(k));
         Assert.Single(Object.FindObjectsOfType<ChartBoostHandler>());
+    }
+
+    [Fact]
+    public void StartingALevelSpawnsTheCarAndWiresCameraAndControls()
+    {
+        Assert.Contains("Sound GP", PlayLevel(2));
+        Assert.NotNull(GameObject.Find("Level2"));
+        Transform car = GameObject.Find("Car(Clone)").transform;
+        Assert.Equal(new Vector3(0, 0, 10), car.position);
+        Assert.Same(car, Game.Rcc_Camera.playerCar);
+        Assert.Equal(new[] { car.GetComponent<RCC_CarControllerV3>() }, Game.CarControls.GetComponent<RCC_MobileButtons>().carControllers);
+        Assert.True(PlayerPrefs.HasKey("shouldShowLevelFailAd") && PlayerPrefs.GetInt("shouldShowLevelFailAd") == 0);
+
+        string[] output = PlayLevel(8, "click GameplayScriptHandler.Next_Level_Pressed", "wait 0.1");
+        Assert.Contains("LoadScene MainMenu", output);
+        Assert.DoesNotContain(output, line => line.StartsWith("Error"));
+    }
+
+    [Fact]
+    public void CutScenesShowForTheirTimeThenFadeAndHandOverTheControls()
+    {
+        foreach (var (level, scene, seconds) in new[] { (1, 1, "6.7"), (2, 2, "3.7"), (6, 4, "3.7"), (7, 5, "4.7") })
+        {
+            PlayLevel(level);
+            GameObject cutScene = GameObject.Find("CutScene" + scene);
+            Assert.NotNull(cutScene);
+            Assert.DoesNotContain("Animation FadeIn", Run("wait " + seconds));
+            Assert.Equal(new[] { "Animation FadeIn" }, Run("wait 0.3"));
+            Assert.True(cutScene.activeSelf);
+            Assert.Contains("Animation FadeOut", Run("wait 1"));
+            Assert.False(cutScene.activeSelf);
+            Assert.True(Game.CarControls.activeSelf);
+        }
+
+        PlayLevel(5);
+        Assert.False(Game.CarControls.activeSelf);
+        Run("wait 1");
+        Assert.True(Game.CarControls.activeSelf);
+
+        Launch("click UICanvasHandler.LoadLevel 3", "wait 0");
+        Assert.NotNull(GameObject.Find("CutScene3"));
+        Run("show");
+        Assert.Null(GameObject.Find("CutScene3"));
+        Assert.True(Game.CarControls.activeSelf);
+    }
+
+    [Fact]
+    public void ParkingCompletesTheLevelUnlocksTheNextAndSlidesTheScreenIn()
+    {
+        string[] output = PlayLevel(1, "enter Parking", "enter Hurdle");
+        Assert.Equal(new[] { "Sound LevelComplete", "Ad ShowAd" }, output[^2..]);
+        Assert.False(Game.CarControls.activeSelf);
+        Assert.Equal(2, PlayerPrefs.GetInt("unlockedLevel"));
+        Assert.Null(GameObject.Find("CompleteScreen"));
+        Run("wait 1");
+        Transform screen = GameObject.Find("CompleteScreen").transform;
+        Assert.InRange(screen.localPosition.y, 0, 94);
+        Assert.True(Time.timeScale < 0.001f);
+        Run("wait 0.8");
+        Assert.Equal(95, screen.localPosition.y);
+
+        PlayerPrefs.SetInt("unlockedLevel", 3);
+        PlayLevel(1, "enter Parking");
+        Assert.Equal(3, PlayerPrefs.GetInt("unlockedLevel"));
+
+        PlayerPrefs.SetInt("unlockedLevel", 8);
+        PlayLevel(8, "enter Parking", "wait 1");
+        Assert.NotNull(GameObject.Find("GameCompleteScreen"));
+        Assert.Null(GameObject.Find("CompleteScreen"));
+    }
+
+    [Fact]
+    public void HurdleFailsTheLevelWithAnAdOnEveryOtherFail()
+    {
+        string[] output = PlayLevel(1, "enter Hurdle", "enter Parking");
+        Assert.Equal(new[] { "Sound LevelFailed", "Ad ShowAd" }, output[^2..]);
+        Assert.NotNull(GameObject.Find("FailScreen"));
+        Assert.False(Game.CarControls.activeSelf);
+        for (int fail = 2; fail <= 5; fail++)
+        {
+            output = Run("click GameplayScriptHandler.Replay_Pressed", "wait 0.1", "enter Hurdle");
+            Assert.Equal(fail % 2 == 1, output.Contains("Ad ShowAd"));
+        }
+    }
+
+    [Fact]
+    public void SecondSpotMovesTheCheckpointOnceAndRespawnReturnsThere()
+    {
+        string[] output = PlayLevel(1, "enter SecondSpot", "enter SecondSpot", "click GameplayScriptHandler.Respawn");
+        Assert.DoesNotContain(output, line => line.StartsWith("Error"));
+        Assert.Equal(new Vector3(0, 0, 50), GameObject.Find("Car(Clone)").transform.position);
+    }
+
+    [Fact]
+    public void PauseStopsTimeAndResumeRestartsIt()
+    {
+        string[] output = PlayLevel(1, "click GameplayScriptHandler.Pause_Clicked", "wait 8");
+        Assert.Contains("Ad ShowAd", output);
+        Assert.DoesNotContain("Animation FadeIn", output);
+        Assert.Equal(0, Time.timeScale);
+        Assert.NotNull(GameObject.Find("PauseScreen"));
+        Assert.False(Game.CarControls.activeSelf);
+        Assert.Contains("Animation FadeIn", Run("click GameplayScriptHandler.Resume_Clicked", "wait 7"));
+        Assert.Equal(1, Time.timeScale);
+        Assert.Null(GameObject.Find("PauseScreen"));
+        Assert.True(Game.CarControls.activeSelf);
+    }
+
+    [Fact]
+    public void NextReplayAndHomeLeaveTheLevel()
+    {
+        PlayLevel(2, "click GameplayScriptHandler.Next_Level_Pressed", "wait 0.1");
+        Assert.Equal(3, PlayerPrefs.GetInt("currentLevel"));
+        Assert.NotNull(GameObject.Find("Level3"));
+        Run("enter Hurdle", "click GameplayScriptHandler.Replay_Pressed", "wait 0.1");
+        Assert.Equal(1, Time.timeScale);
+        Assert.NotNull(GameObject.Find("Level3"));
+        Assert.Null(GameObject.Find("FailScreen"));
+        Assert.Contains("LoadScene MainMenu", Run("click GameplayScriptHandler.Home_Pressed", "wait 0.1"));
+        Assert.NotNull(GameObject.Find("RateUs"));
+    }
+
+    [Fact]
+    public void RateUsInGameplayOpensTheStore()
+    {
+        Assert.Contains("OpenURL https://play.google.com/store/apps/details?id=com.example.drivingapp", PlayLevel(1, "click GameplayScriptHandler.RateUsClicked"));
+    }
+
+    [Fact]
+    public void ObjectiveOkHidesTheObjectiveAndTurnsControlsOn()
+    {
+        PlayLevel(1);
+        Game.ObjectiveScreen.SetActive(true);
+        Run("click GameplayScriptHandler.Ok_Pressed");
+        Assert.False(Game.ObjectiveScreen.activeSelf);
+        Assert.True(Game.CarControls.activeSelf);
+    }
+
+    [Fact]
+    public void StreetLightStaysFullThenDimsToZero()
+    {
+        PlayLevel(1, "wait 0.2");
+        Light light = GameObject.Find("Streetlight").GetComponent<Light>();
+        Assert.Equal(1, light.intensity);
+        Run("wait 0.5");
+        Assert.InRange(light.intensity, 0.4f, 0.6f);
+        Run("wait 2");
+        Assert.Equal(0, light.intensity);
+    }
+
+    [Fact]
+    public void SparkMakerDestroysItsSparkAfterDeadTimeAndMakesAnother()
+    {
+        PlayLevel(1);
+        GameObject spark = GameObject.Find("Spark(Clone)");
+        Assert.Equal("SparkMaker", spark.transform.parent.name);
+        Run("wait 1.8");
+        Assert.True(spark);
+        Run("wait 0.2");
+        Assert.False(spark);
+        Assert.NotNull(GameObject.Find("Spark(Clone)"));
     }
 }
