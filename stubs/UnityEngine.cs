@@ -17,12 +17,13 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            GameObject source = original as GameObject ?? ((Component)(Object)original).gameObject;
+            Component component = original as Component;
+            GameObject source = component ? component.gameObject : original as GameObject;
             GameObject clone = Clone(source, null);
             clone.name = source.name + "(Clone)";
             clone.transform.localPosition = position;
             clone.transform.rotation = rotation;
-            return original is GameObject ? clone as T : clone.components[source.components.IndexOf((Component)(Object)original)] as T;
+            return component ? clone.components[source.components.IndexOf(component)] as T : clone as T;
         }
 
         static GameObject Clone(GameObject source, Transform parent)

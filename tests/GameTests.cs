@@ -41,7 +41,7 @@ public class GameTests
 
     static string[] PlayLevel(int level, params string[] commands)
     {
-        return Launch(commands.Prepend("wait 0.1").Prepend("click UICanvasHandler.LoadLevel " + level).ToArray());
+        return Launch(new[] { "click UICanvasHandler.LoadLevel " + level, "wait 0.1" }.Concat(commands).ToArray());
     }
 
     static GameplayScriptHandler Game
