@@ -199,7 +199,7 @@ public class GameplayScriptHandler : MonoBehaviour {
 		// move the panel in.
 		Time.timeScale = 0.000001f;
         ChartBoostHandler.Instance.ShowChartboost();
-        LeanTween.moveLocalY (CompleteScreen, 95, 0.8f).setEase (LeanTweenType.easeInOutCirc);
+        LeanTween.moveLocalY (CompleteScreen, 95, 0.8f).setEase (LeanTweenType.easeInOutCirc).setIgnoreTimeScale (true);
         // The end-of-game screen appears only for level 8 once level 9 is unlocked; every other
         // level shows the normal complete panel.
         if (PlayerPrefs.GetInt("unlockedLevel", 0) > 8 && selectedLevelPref == 8)

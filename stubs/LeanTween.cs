@@ -1,5 +1,5 @@
 // Stand-in for the LeanTween tweening library: a small working replacement with the one tween the
-// game uses, moveLocalY, on unscaled time, and the easeInOutCirc curve.
+// game uses, moveLocalY, on scaled time unless setIgnoreTimeScale(true), and the easeInOutCirc curve.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -14,10 +14,17 @@ public class LTDescr
     internal GameObject target;
     internal float from, to, time, elapsed;
     internal LeanTweenType? ease;
+    internal bool ignoreTimeScale;
 
     public LTDescr setEase(LeanTweenType easeType)
     {
         ease = easeType;
+        return this;
+    }
+
+    public LTDescr setIgnoreTimeScale(bool useUnScaledTime)
+    {
+        ignoreTimeScale = useUnScaledTime;
         return this;
     }
 }
@@ -44,7 +51,7 @@ public class LeanTween : MonoBehaviour
     {
         foreach (LTDescr tween in tweens.ToArray())
         {
-            tween.elapsed += Time.unscaledDeltaTime;
+            tween.elapsed += tween.ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
             float t = Math.Min(tween.elapsed / tween.time, 1);
             if (tween.ease == LeanTweenType.easeInOutCirc)
             {
