@@ -9,7 +9,7 @@ public class csPrefebMake : MonoBehaviour
     public float DeadTime;
     void Start()
     {
-        _MakePrefeb = Instantiate(MakePrefeb, transform.position, Quaternion.identity) as Transform;
+        _MakePrefeb = Instantiate(MakePrefeb, transform.position, Quaternion.identity);
         _MakePrefeb.transform.parent = transform;
     }
 
@@ -26,7 +26,7 @@ public class csPrefebMake : MonoBehaviour
             }
             else if (!_MakePrefeb)
             {
-                _MakePrefeb = Instantiate(MakePrefeb, transform.position, Quaternion.identity) as Transform;
+                _MakePrefeb = Instantiate(MakePrefeb, transform.position, Quaternion.identity);
                 _MakePrefeb.transform.parent = transform;
             }
         }
