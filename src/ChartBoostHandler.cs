@@ -49,7 +49,7 @@ public class ChartBoostHandler : MonoBehaviour
     }
     IEnumerator HideChartboost(float delayTime)
     {
-        // Unaffected by timeScale being zero, since WaitForSeconds uses scaled time.
+        // Stalls while timeScale is zero, since WaitForSeconds uses scaled time.
         yield return new WaitForSeconds(delayTime);
         _chartboost.gameObject.SetActive(false);
     }
